@@ -1,0 +1,71 @@
+using System;
+using System.Windows.Forms;
+
+namespace Ixronex.Common
+{
+	public class MenuHelper
+	{
+        private MenuHelper() {}
+
+        /// <summary>
+        /// The shortcut and index are set before the item is added, and the item is always added to
+        /// the parent.
+        /// </summary>
+        public static MenuItem CreateMenuItem(string name, Shortcut shortcut, int index, Menu parent, EventHandler handler)
+        {
+            MenuItem menuItem;
+
+            menuItem = new MenuItem();
+            menuItem.Text = name;
+            menuItem.Shortcut = shortcut;
+            menuItem.Index = index;
+            parent.MenuItems.Add(menuItem);
+
+            if (handler != null)
+            {
+                menuItem.Click += handler;
+            }
+
+            return menuItem;
+        }
+
+        public static MenuItem CreateMenuItem(string name, Menu parent, EventHandler handler)
+        {
+            MenuItem menuItem;
+
+            menuItem = new MenuItem();
+            menuItem.Text = name;
+            parent.MenuItems.Add(menuItem);
+
+            if (handler != null)
+            {
+                menuItem.Click += handler;
+            }
+
+            return menuItem;
+        }
+
+        public static Menu CreateMainMenu(Form form)
+        {
+            MainMenu menu;
+
+            menu = new MainMenu();
+            form.Menu = menu;
+
+            return menu;
+        }
+
+        public static MenuItem CreateSubMenu(string name, Menu parent)
+        {
+            return CreateMenuItem(name, parent, null);
+        }
+
+        /// <summary>
+        /// A menu item whose text is "-" is shown by Windows Forms as a separator line.
+        /// </summary>
+        public static MenuItem CreateSeperator(Menu parent)
+        {
+            return CreateMenuItem("-", parent, null);
+        }
+    }
+}

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 
-using Ixronex.Data;
-using Ixronex.Layout;
-
 namespace Ixronex.Common
 {
 	/// <summary>

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 
-using Ixronex.Layout;
-
 namespace Ixronex.Common
 {
 	/// <summary>
@@ -30,6 +28,10 @@ namespace Ixronex.Common
 
         public SelectEventHandler Select;
         public SelectEventHandler Preselect;
+
+        public TrieControl(Trie<T> trie) : this(trie, new string[] { "Column" }, new double[] { 1d })
+        {
+        }
 
         public TrieControl(Trie<T> trie, string[] columnNames, double[] columnWidths)
 		{

@@ -90,6 +90,7 @@ namespace Ixronex.Common.Help
 			MenuItem editMenu = _this.CreateSubMenu("&Edit", mainMenu);
 			
 			MenuItem insertMenu = _this.CreateSubMenu("&Insert", mainMenu);
+			_this.CreateMenuItem("&Section", insertMenu, new EventHandler(Menu_Insert_Section));
 			_this.CreateMenuItem("&Paragraph", insertMenu, new EventHandler(Menu_Insert_Paragraph));
 			_this.CreateMenuItem("&Link", insertMenu, new EventHandler(Menu_Insert_Link));
 			_this.CreateMenuSeperator(insertMenu);
@@ -302,10 +303,19 @@ namespace Ixronex.Common.Help
 		
 		private void Menu_File_Close(object sender, EventArgs e)
 		{
+			_helperFile = null;
+			_contentsTree.HelperFile = null;
+			_indexTrie.Trie.Clear();
+			_sourceTextBox.Text = "";
+			_historyStack = new UndoRedoStack<string>();
+			
+			_backButton.Enabled = false;
+			_nextButton.Enabled = false;
 		}
 		
 		private void Menu_File_Exit(object sender, EventArgs e)
 		{
+			Close();
 		}
 		
 		//Insert
@@ -402,11 +412,15 @@ namespace Ixronex.Common.Help
 		}
 
 		/// <summary>
-		/// Every keystroke is copied into the topic, so CurrentTopic must be non-null while the
-		/// editor is editable.
+		/// Every keystroke is copied into the topic; with no file open there is none to copy into.
 		/// </summary>
 		private void SourceTextBox_TextChanged(object sender, EventArgs e)
 		{
+			if (CurrentTopic == null)
+			{
+				return;
+			}
+			
 			CurrentTopic.Aml = _sourceTextBox.Text;
 		}
 

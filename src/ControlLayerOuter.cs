@@ -110,9 +110,8 @@ namespace Ixronex.Common {
             int index = 0;
             int top = DisplayRectangle.Top + BorderSize;
             for (int row = 0; row < _rowCount; row++) {
-                // Rows start at the display rectangle's top, but columns start at a fixed border
-                // from zero, not from the display rectangle's left.
-                int left = BorderSize;
+                // Rows and columns both start a border inside the display rectangle.
+                int left = DisplayRectangle.Left + BorderSize;
                 for (int col = 0; col < _columnCount; col++) {
                     // Cells beyond the number of controls stay empty, and controls beyond the
                     // number of cells are not moved.
@@ -180,7 +179,7 @@ namespace Ixronex.Common {
             int index = 0;
             int top = DisplayRectangle.Top + BorderSize;
             for (int row = 0; row < _rowSizes.Length; row++) {
-                int left = BorderSize;
+                int left = DisplayRectangle.Left + BorderSize;
                 // Truncation to int can leave a few pixels unused at the right or bottom edge, and
                 // fractions summing above 1 push cells past the container.
                 int controlHeight = (int)(_rowSizes[row] * totalHeight);
@@ -339,9 +338,7 @@ namespace Ixronex.Common {
                 // The second pane's minimum is whatever lies beyond the maximum split: with
                 // maximum 0.8 it is 500 - 380 = 120.
                 _splitContainer.Panel2MinSize = Math.Max(0, PrimaryLength - (int)(((double)PrimaryLength - 3 * BorderSize) * _maximumSplit));
-                // The distance uses the same reduced length as the limits, while the handler below
-                // divides by the full length, so a user drag stores a slightly smaller ratio than
-                // this formula would give back.
+                // The distance uses the same reduced length as the limits and the handler below.
                 _splitContainer.SplitterDistance = Math.Max(0, (int)((PrimaryLength - 3 * BorderSize) * _split));
                 _resizing = false;
             }
@@ -355,7 +352,7 @@ namespace Ixronex.Common {
             if (!_resizing) {
                 // Only moves made by the user update the ratio, so the chosen proportion is kept
                 // when the container is later resized.
-                _split = (double)_splitContainer.SplitterDistance / (double)PrimaryLength;
+                _split = (double)_splitContainer.SplitterDistance / (double)(PrimaryLength - 3 * BorderSize);
             }
         }
         #endregion
@@ -462,9 +459,8 @@ namespace Ixronex.Common {
             int controlWidth = DisplayRectangle.Width - 2 * BorderSize;
             int top = DisplayRectangle.Top + BorderSize;
             for (int index = 0; index < Container.Controls.Count; index++) {
-                // Each row starts at a fixed border from zero, not from the display rectangle's
-                // left.
-                int left = BorderSize;
+                // Each row starts a border inside the display rectangle's left.
+                int left = DisplayRectangle.Left + BorderSize;
                 Control control = Container.Controls[index];
                 control.Left = left;
                 control.Top = top;
@@ -491,9 +487,8 @@ namespace Ixronex.Common {
             int controlHeight = DisplayRectangle.Height - 2 * BorderSize;
             int left = DisplayRectangle.Left + BorderSize;
             for (int index = 0; index < Container.Controls.Count; index++) {
-                // Each column starts at a fixed border from zero, not from the display rectangle's
-                // top.
-                int top = BorderSize;
+                // Each column starts a border inside the display rectangle's top.
+                int top = DisplayRectangle.Top + BorderSize;
                 Control control = Container.Controls[index];
                 control.Left = left;
                 control.Top = top;

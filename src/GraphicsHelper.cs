@@ -80,10 +80,9 @@ namespace Ixronex.Common
                 RectangleF lineArea = new RectangleF();
                 SizeF lineSize = graphics.MeasureString(lineValue, font);
                 
-                // The X and Y positions are offsets from zero and do not include area.X and
-                // area.Y, so the text is centred as if the area started at the origin.
-                lineArea.X = (area.Width - lineSize.Width) / 2;
-                lineArea.Y = aVDisp;
+                // Each line is centred within the area, offset by its position.
+                lineArea.X = area.X + (area.Width - lineSize.Width) / 2;
+                lineArea.Y = area.Y + aVDisp;
                 aVDisp += areaLineHeight;
                 lineArea.Width = lineSize.Width;
                 lineArea.Height = areaLineHeight;

@@ -115,6 +115,9 @@ namespace Ixronex.Common
         {
             _root = null;
             _totalWordCount = 0;
+
+            if (Changed != null)
+                Changed(this, EventArgs.Empty);
         }
 
         /// <summary>
@@ -246,8 +249,8 @@ namespace Ixronex.Common
         /// </param>
         private void AddItemInternal(string key, T item, int magicPrefixLength)
         {
-            // Words come from SplitKey, which can give an empty string, for example when the name
-            // ends in whitespace. That empty word is rejected here with an ArgumentException.
+            // Words come from SplitKey, which also gives the whole name, so an item with an empty
+            // name arrives here as an empty word and is rejected with an ArgumentException.
             if (key == null)
                 throw new ArgumentNullException("key");
             if (item == null)
@@ -522,9 +525,9 @@ namespace Ixronex.Common
             IList<T> items = GetItems(key);
             foreach (T t in items)
             {
-                // Exact comparison against ToString, so in a case-insensitive Trie a key differing
-                // only in case does not match here, even though GetItems found it.
-                if (GetKey(t) == key)
+                // Compared against ToString, ignoring case where the Trie is case-insensitive, as
+                // GetItems was.
+                if (string.Equals(GetKey(t), key, IsCaseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase))
                     return true;
             }
             return false;
@@ -1009,9 +1012,9 @@ namespace Ixronex.Common
                     currentWord.Append(c);
                 }
             }
-            // The final word is added even when empty, for example when the name ends in
-            // whitespace. AddItemInternal rejects empty words with an ArgumentException.
-            if (!words.Contains(currentWord.ToString()))
+            // The final word is added only when it is not empty, as in the whitespace branch, since
+            // a name can end in whitespace and AddItemInternal rejects empty words.
+            if (currentWord.Length > 0 && !words.Contains(currentWord.ToString()))
                 words.Add(currentWord.ToString());
 
             if (!words.Contains(key))

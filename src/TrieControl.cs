@@ -512,11 +512,14 @@ namespace Ixronex.Common
         #region private methods
         private void TextBox_KeyPress(object sender, KeyPressEventArgs e)
         {
-            // Return selects the current item and is marked handled so the text box does not beep
-            // or insert it.
+            // Return selects the current item, when there is one, and is marked handled so the text
+            // box does not beep or insert it.
             if (e.KeyChar == Convert.ToChar(Keys.Return))
             {
-                InvokeSelectEvent();
+                if (SelectedIndex != -1)
+                {
+                    InvokeSelectEvent();
+                }
                 e.Handled = true;
             }
         }

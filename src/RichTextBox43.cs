@@ -150,7 +150,8 @@ namespace Ixronex.Common {
         protected override void OnKeyPress(KeyPressEventArgs e) {
             if (AutoIndent && e.KeyChar == '\r') {
                 // Copies the leading whitespace of the line holding the character before the caret
-                // and inserts it at the caret.
+                // and inserts the line break followed by it at the caret. The key is then handled,
+                // since the box would otherwise add its own line break after the indent.
                 string line = Lines[GetLineFromCharIndex(SelectionStart - 1)];
                 int i = 0;
                 for (; i < line.Length; i++) {
@@ -159,7 +160,8 @@ namespace Ixronex.Common {
                     }
                 }
                 string indent = line.Substring(0, i);
-                InsertText(indent);
+                InsertText("\n" + indent);
+                e.Handled = true;
             }
             base.OnKeyPress (e);
         }

@@ -85,7 +85,7 @@ namespace Ixronex.Common.Help
 			_this.CreateMenuSeperator(fileMenu);
 			_this.CreateMenuItem("&Close", fileMenu, new EventHandler(Menu_File_Close));
 			_this.CreateMenuSeperator(fileMenu);
-			_this.CreateMenuItem("&Exit", Shortcut.CtrlN, fileMenu, new EventHandler(Menu_File_Exit));
+			_this.CreateMenuItem("&Exit", fileMenu, new EventHandler(Menu_File_Exit));
 			
 			MenuItem editMenu = _this.CreateSubMenu("&Edit", mainMenu);
 			

@@ -891,7 +891,7 @@ namespace Ixronex.Common.Help
 			TreeNode parent = SelectedNode.Parent;
 			Topic parentTopic = (Topic)(parent.Tag);
 			parentTopic.ChildTopics.Remove(SelectedTopic);
-			Nodes.Remove(SelectedNode);
+			SelectedNode.Remove();
 			SelectedNode = parent;
 		}
 		

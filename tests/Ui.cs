@@ -1,0 +1,159 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+using Ixronex.Common.Help;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Drives the program's forms as a user would: private handlers through reflection, and modal
+/// dialogs answered from a timer while they block.
+/// </summary>
+internal static class Ui
+{
+	private const BindingFlags Members = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+	public static object Call(object target, string method, params object[] args)
+	{
+		Type type = target as Type ?? target.GetType();
+		for (; type != null; type = type.BaseType)
+		{
+			MethodInfo info = type.GetMethods(Members).FirstOrDefault(m => m.Name == method && m.GetParameters().Length == args.Length);
+			if (info != null)
+			{
+				try
+				{
+					return info.Invoke(target is Type ? null : target, args);
+				}
+				catch (TargetInvocationException e)
+				{
+					throw e.InnerException;
+				}
+			}
+		}
+		throw new MissingMethodException(method);
+	}
+
+	/// <summary>Raises a menu or button handler as its click does.</summary>
+	public static void Click(object target, string handler)
+	{
+		Call(target, handler, target, EventArgs.Empty);
+	}
+
+	public static T Get<T>(object target, string field)
+	{
+		Type type = target as Type ?? target.GetType();
+		for (; type != null; type = type.BaseType)
+		{
+			FieldInfo info = type.GetField(field, Members);
+			if (info != null)
+			{
+				return (T)info.GetValue(target is Type ? null : target);
+			}
+		}
+		throw new MissingFieldException(field);
+	}
+
+	public static void Set(object target, string field, object value)
+	{
+		Type type = target as Type ?? target.GetType();
+		type.GetField(field, Members).SetValue(target is Type ? null : target, value);
+	}
+
+	/// <summary>
+	/// Runs action; the first modal dialog it opens is handed to answer, which must close it.
+	/// Returns that dialog's message (a message box's text, else its title).
+	/// </summary>
+	public static string Answer(Action action, Action<Form> answer)
+	{
+		string message = null;
+		Timer timer = new Timer();
+		timer.Interval = 50;
+		timer.Tick += delegate
+		{
+			Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
+			if (dialog == null)
+			{
+				return;
+			}
+			timer.Stop();
+			FieldInfo text = dialog.GetType().GetField("msgbox_text", Members);
+			message = text != null ? (string)text.GetValue(dialog) : dialog.Text;
+			answer(dialog);
+		};
+		timer.Start();
+		try
+		{
+			action();
+		}
+		finally
+		{
+			timer.Dispose();
+		}
+		Assert.NotNull(message);
+		return message;
+	}
+
+	/// <summary>Presses the dialog's button with this text (without its '&amp;').</summary>
+	public static void Press(Control parent, string text)
+	{
+		Find<Button>(parent, b => b.Text.Replace("&", "") == text).PerformClick();
+	}
+
+	public static T Find<T>(Control parent, Func<T, bool> match) where T : Control
+	{
+		foreach (Control control in parent.Controls)
+		{
+			T found = (control as T != null && match((T)control)) ? (T)control : Find(control, match);
+			if (found != null)
+			{
+				return found;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>Answers an open or save dialog with the file at path.</summary>
+	public static void ChooseFile(Form dialog, string path)
+	{
+		Find<ComboBox>(dialog, c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+		Press(dialog, dialog.Text == "Open Helper File" ? "Open" : "Save");
+	}
+
+	/// <summary>A shown editor, HelpForm(true), with File > New done.</summary>
+	public static HelpForm Editor()
+	{
+		HelpForm form = new HelpForm(true);
+		form.Show();
+		Click(form, "Menu_File_New");
+		Application.DoEvents();
+		return form;
+	}
+
+	public static ContentsTree Tree(HelpForm form)
+	{
+		return Get<ContentsTree>(form, "_contentsTree");
+	}
+
+	public static Ixronex.Common.RichTextBox43 Source(HelpForm form)
+	{
+		return Get<Ixronex.Common.RichTextBox43>(form, "_sourceTextBox");
+	}
+
+	/// <summary>Adds a child topic through the tree's Add Topic and types its source.</summary>
+	public static Topic AddTopic(HelpForm form, TreeNode parent, string title, string keywords)
+	{
+		ContentsTree tree = Tree(form);
+		Set(tree, "_lastNodeClicked", parent);
+		Click(tree, "Menu_AddTopic");
+		Source(form).Text = Aml(title, keywords);
+		return tree.SelectedTopic;
+	}
+
+	public static string Aml(string title, string keywords)
+	{
+		return "<article title=\"" + title + "\" keywords=\"" + keywords + "\"><p>" + title + " text</p></article>";
+	}
+}

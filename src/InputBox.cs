@@ -84,8 +84,9 @@ namespace Ixronex.Common {
                 throw new ArgumentNullException("caption");
             }
             
-            // The form is shared, so every call overwrites all four settings left by the previous
-            // call.
+            // The form is shared, so every call overwrites all the settings left by the previous
+            // call, its result included.
+            StringInputBoxInstance.DialogResult = DialogResult.None;
             StringInputBoxInstance.Text = caption;
             StringInputBoxInstance.Label.Text = prompt;
             StringInputBoxInstance.TextBox.Text = initialInput;

@@ -629,6 +629,10 @@ namespace Ixronex.Common.Help
 		private void SetNextUrl(string url)
 		{
 			_historyStack.Push(url);
+			
+			// SetPage set the buttons before this push, so they are set again from the stack.
+			_backButton.Enabled = _historyStack.CanUndo;
+			_nextButton.Enabled = _historyStack.CanRedo;
 		}
 		
 		private bool SetPage(string url)

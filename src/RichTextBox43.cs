@@ -138,13 +138,17 @@ namespace Ixronex.Common {
 
         /// <summary>
         /// Inserts at the caret, replacing any selection, with the given formatting. readOnly marks
-        /// the inserted text as protected.
+        /// the inserted text as protected. The text is formatted once inserted, since a box may
+        /// give new text the format around it, and the caret then follows it.
         /// </summary>
         public void InsertText(string text, Font font, Color color, bool readOnly) {
+            int start = SelectionStart;
+            SelectedText = text;
+            Select(start, text.Length);
             SelectionColor = color;
             SelectionFont = font;
             SelectionProtected = readOnly;
-            SelectedText = text;
+            Select(start + text.Length, 0);
         }
 
         protected override void OnKeyPress(KeyPressEventArgs e) {

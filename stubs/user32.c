@@ -37,7 +37,7 @@ typedef struct {
 static WindowState windows[MAX_WINDOWS];
 static int windowCount;
 
-/* The state of a window, made on first use; the oldest slot is reused when the table is full. */
+/* The state of a window, made on first use; when the table is full a slot chosen by the handle is reused. */
 static WindowState *state_of(void *hwnd)
 {
 	int i;

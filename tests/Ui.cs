@@ -13,11 +13,11 @@ using Ixronex.Common.Help;
 /// </summary>
 internal static class Ui
 {
-	private const BindingFlags Members = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+	private const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
 	public static object Call(object target, string method, params object[] args)
 	{
-		Type type = target as Type ?? target.GetType();
+		Type type = target.GetType();
 		for (; type != null; type = type.BaseType)
 		{
 			MethodInfo info = type.GetMethods(Members).FirstOrDefault(m => m.Name == method && m.GetParameters().Length == args.Length);
@@ -25,7 +25,7 @@ internal static class Ui
 			{
 				try
 				{
-					return info.Invoke(target is Type ? null : target, args);
+					return info.Invoke(target, args);
 				}
 				catch (TargetInvocationException e)
 				{
@@ -44,13 +44,13 @@ internal static class Ui
 
 	public static T Get<T>(object target, string field)
 	{
-		Type type = target as Type ?? target.GetType();
+		Type type = target.GetType();
 		for (; type != null; type = type.BaseType)
 		{
 			FieldInfo info = type.GetField(field, Members);
 			if (info != null)
 			{
-				return (T)info.GetValue(target is Type ? null : target);
+				return (T)info.GetValue(target);
 			}
 		}
 		throw new MissingFieldException(field);
@@ -58,8 +58,8 @@ internal static class Ui
 
 	public static void Set(object target, string field, object value)
 	{
-		Type type = target as Type ?? target.GetType();
-		type.GetField(field, Members).SetValue(target is Type ? null : target, value);
+		Type type = target.GetType();
+		type.GetField(field, Members).SetValue(target, value);
 	}
 
 	/// <summary>

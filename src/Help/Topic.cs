@@ -13,8 +13,6 @@ namespace Ixronex.Common.Help
 	{
 		public Topic()
 		{
-			_title = "";
-			_keywords = new List<string>();
 			ChildTopics = new List<Topic>();
 			Aml = Settings.Template;
 		}

@@ -28,7 +28,6 @@ namespace Ixronex.Stubs
 
 		private TcpListener _listener;
 		private string _logPath;
-		private int _reportCount;
 
 		/// <summary>
 		/// Each report as its eight field names and values, in the order received.
@@ -190,15 +189,14 @@ namespace Ixronex.Stubs
 			lock (Reports)
 			{
 				Reports.Add(report);
-				_reportCount++;
-				entry.AppendFormat("Crash report {0} at {1:u}\n", _reportCount, DateTime.UtcNow);
+				entry.AppendFormat("Crash report {0} at {1:u}\n", Reports.Count, DateTime.UtcNow);
 				foreach (string name in FieldNames)
 				{
 					entry.AppendFormat("  {0}: {1}\n", name, report[name]);
 				}
 				File.AppendAllText(_logPath, entry.ToString());
 				Console.Write(entry);
-				return _reportCount;
+				return Reports.Count;
 			}
 		}
 

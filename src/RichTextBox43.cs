@@ -214,7 +214,7 @@ namespace Ixronex.Common {
             _undoButton.Enabled = CanUndo;
             _cutButton.Enabled = !ReadOnly && SelectedText.Length > 0;
             _copyButton.Enabled = SelectedText.Length > 0;
-            _pasteButton.Enabled = !ReadOnly && (Clipboard.GetDataObject().GetDataPresent(DataFormats.Text));
+            _pasteButton.Enabled = !ReadOnly && Clipboard.ContainsText();
             _deleteButton.Enabled = !ReadOnly && SelectedText.Length > 0;
             _selectAllButton.Enabled = true;
         }
@@ -240,7 +240,7 @@ namespace Ixronex.Common {
         }
 
         private void ContextMenu_Paste(object sender, EventArgs e) {
-            if (!ReadOnly && Clipboard.GetDataObject().GetDataPresent(DataFormats.Text) ) {
+            if (!ReadOnly && Clipboard.ContainsText()) {
                 base.Paste();
             }
         }

@@ -99,10 +99,14 @@ public class HelpFormTests
 			ContentsTree tree = Ui.Tree(form);
 			Topic child = Ui.AddTopic(form, tree.Nodes[0], "Child", "");
 			Assert.Same(child, tree.RootTopic.ChildTopics.Single());
-			tree.SelectedNode = tree.Nodes[0];
+			// The host opens no menu of its own on the right button, and so none over empty space.
+			Assert.Null(tree.ContextMenu);
+			Ui.ClickNode(tree, tree.Nodes[0]);
 			Assert.Equal(Settings.Template, Ui.Source(form).Text);
+			Ui.ClickNode(tree, tree.Nodes[0].Nodes[0]);
+			Assert.Same(child, form.CurrentTopic);
+			Assert.Equal(Ui.Aml("Child", ""), Ui.Source(form).Text);
 
-			tree.SelectedNode = tree.Nodes[0].Nodes[0];
 			string question = Ui.Answer(() => Ui.Click(tree, "Menu_RemoveTopic"), d => Ui.Press(d, "No"));
 			Assert.Equal("Are you sure you want to remove this topic?", question);
 			Assert.Single(tree.RootTopic.ChildTopics);

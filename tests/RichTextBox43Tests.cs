@@ -56,6 +56,12 @@ public class RichTextBox43Tests : IDisposable
 		Assert.Equal(5, _box.SelectionLength);
 		Items()[3].PerformClick();
 		Assert.Equal("pasted", _box.Text);
+
+		// With nothing on the clipboard the menu still opens, Paste disabled and doing nothing.
+		Clipboard.Clear();
+		Assert.False(OpenMenu()[3]);
+		Items()[3].PerformClick();
+		Assert.Equal("pasted", _box.Text);
 	}
 
 	[Fact]

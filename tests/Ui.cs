@@ -56,12 +56,6 @@ internal static class Ui
 		throw new MissingFieldException(field);
 	}
 
-	public static void Set(object target, string field, object value)
-	{
-		Type type = target.GetType();
-		type.GetField(field, Members).SetValue(target, value);
-	}
-
 	/// <summary>
 	/// Runs action; the first modal dialog it opens is handed to answer, which must close it.
 	/// Returns that dialog's message (a message box's text, else its title).
@@ -142,14 +136,39 @@ internal static class Ui
 		return Get<Ixronex.Common.RichTextBox43>(form, "_sourceTextBox");
 	}
 
-	/// <summary>Adds a child topic through the tree's Add Topic and types its source.</summary>
+	/// <summary>
+	/// Adds a child topic as the user does: a right click on parent opens the tree's menu, where
+	/// Add Topic is chosen; then types its source. Mono's menu runs a loop of its own, in which
+	/// only posted calls run, so the choice is posted from another thread.
+	/// </summary>
 	public static Topic AddTopic(HelpForm form, TreeNode parent, string title, string keywords)
 	{
 		ContentsTree tree = Tree(form);
-		Set(tree, "_lastNodeClicked", parent);
-		Click(tree, "Menu_AddTopic");
+		ContextMenu menu = Get<ContextMenu>(tree, "_menu");
+		MethodInvoker choose = delegate
+		{
+			menu.MenuItems[0].PerformClick();
+			Call(menu, "Hide");
+		};
+		using (new System.Threading.Timer(delegate { tree.BeginInvoke(choose); }, null, 100, System.Threading.Timeout.Infinite))
+		{
+			Call(tree, "OnMouseDown", MouseAt(parent, MouseButtons.Right));
+			Call(tree, "OnMouseUp", MouseAt(parent, MouseButtons.Right));
+		}
 		Source(form).Text = Aml(title, keywords);
 		return tree.SelectedTopic;
+	}
+
+	/// <summary>A left click on the node: the button goes down and up inside its bounds.</summary>
+	public static void ClickNode(ContentsTree tree, TreeNode node)
+	{
+		Call(tree, "OnMouseDown", MouseAt(node, MouseButtons.Left));
+		Call(tree, "OnMouseUp", MouseAt(node, MouseButtons.Left));
+	}
+
+	private static MouseEventArgs MouseAt(TreeNode node, MouseButtons button)
+	{
+		return new MouseEventArgs(button, 1, node.Bounds.X + 2, node.Bounds.Y + 2, 0);
 	}
 
 	public static string Aml(string title, string keywords)

@@ -21,6 +21,7 @@ namespace Ixronex.Common.Help
 			// Create Objects
 			//
 			this.Text = "Helper";
+			this.Icon = Settings.HelperIcon;
 			
 			//
 			// Initialize Fields
@@ -713,7 +714,9 @@ namespace Ixronex.Common.Help
 			
 			ControlFactory _this = new ControlFactory(this);
 			
-			_menu = _this.CreateContextMenu();
+			// OnMouseUp opens the menu over a node only; as the tree's ContextMenu the host would
+			// open it too, a second time and over empty space.
+			_menu = new ContextMenu();
 			_this.CreateMenuItem("&Add Topic", _menu, new EventHandler(Menu_AddTopic));
 			_this.CreateMenuItem("&Remove Topic", _menu, new EventHandler(Menu_RemoveTopic));
 		}
@@ -776,6 +779,8 @@ namespace Ixronex.Common.Help
 					_menu.Show(this, point);
 				}
 			}
+			
+			base.OnMouseUp(e);
 		}
 		
 		// Drop Support

@@ -109,9 +109,14 @@ internal static class Ui
 		return null;
 	}
 
-	/// <summary>Answers an open or save dialog with the file at path.</summary>
+	/// <summary>
+	/// Answers an open or save dialog with the file at path. The user first turns the dialog to the
+	/// home folder (Personal): Mono's dialog starts in the folder it showed last and, when that is
+	/// gone and the home has no Desktop, answers every name with a message box.
+	/// </summary>
 	public static void ChooseFile(Form dialog, string path)
 	{
+		Call(Find<Control>(dialog, c => c.Text == "Personal"), "OnClick", EventArgs.Empty);
 		Find<ComboBox>(dialog, c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
 		Press(dialog, dialog.Text == "Open Helper File" ? "Open" : "Save");
 	}

@@ -31,8 +31,6 @@ namespace Ixronex.Common.Example
 				trieList.Trie.AddItem(font);
 				trie.AddItem(font);
 			}
-			// The list skips refreshing while the form is hidden, so it fills once shown.
-			Shown += delegate { trieList.Refresh(); };
 
 			Controls.Add(new StringControl("Name", "Helper"));
 			_edit = new EditControl();

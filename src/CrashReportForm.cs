@@ -62,8 +62,10 @@ namespace Ixronex.Common
 
 		private void CrashReportLink_Click(object sender, EventArgs e)
 		{
-			CrashDetailsForm form = new CrashDetailsForm(_report);
-			form.ShowDialog();
+			using (CrashDetailsForm form = new CrashDetailsForm(_report))
+			{
+				form.ShowDialog();
+			}
 		}
 
 		private void SendReport()

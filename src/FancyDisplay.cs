@@ -82,7 +82,10 @@ namespace Ixronex.Common
 			Image image = new Bitmap(R.Width, this.ClientRectangle.Height);
 			Graphics graphics = Graphics.FromImage(image);
 			Rectangle actionRect = new Rectangle(0, 0, this.ClientRectangle.Width, this.ClientRectangle.Height);
-			graphics.FillRectangle(new SolidBrush(this.BackColor), actionRect);
+			using (Brush backBrush = new SolidBrush(this.BackColor))
+			{
+				graphics.FillRectangle(backBrush, actionRect);
+			}
 			// Fraction of the current action's time elapsed: with 2 s set and 0.5 s left, 1 - 0.5
 			// / 2 = 0.75.
 			double percent = 1.0 - ((double)this.TimeRemaining.Ticks / (double)_timeList[_currentIndex].Ticks);
@@ -90,6 +93,13 @@ namespace Ixronex.Common
 			e.Graphics.DrawImage(image, this.ClientRectangle.Left, this.ClientRectangle.Top);
 			graphics.Dispose();
 			image.Dispose();
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+				_timer.Dispose();
+			base.Dispose(disposing);
 		}
 
 		private void Timer_Tick(object sender, EventArgs e)

@@ -48,6 +48,8 @@ namespace Ixronex.Common
 			Color c = Color.FromArgb((int)opacity, this.ForeColor.R, this.ForeColor.G, this.ForeColor.B);
 			Brush textBrush = new SolidBrush(c);
 			g.DrawString(_text, this.Font, textBrush, r, sf);
+			textBrush.Dispose();
+			sf.Dispose();
 		}
 	}
 }

@@ -39,6 +39,8 @@ namespace Ixronex.Common
 			sf.LineAlignment = StringAlignment.Center;
 			Brush textBrush = new SolidBrush(this.ForeColor);
 			g.DrawString(_text, this.Font, textBrush, r, sf);
+			textBrush.Dispose();
+			sf.Dispose();
 		}
 	}
 }

@@ -271,7 +271,10 @@ namespace Ixronex.Common
             
             Rectangle backRectangle = new Rectangle(0, 0, ClientRectangle.Width, ClientRectangle.Height);
 
-            graphics.FillRectangle(new SolidBrush(BackColor), backRectangle);
+            using (Brush backBrush = new SolidBrush(BackColor))
+            {
+                graphics.FillRectangle(backBrush, backRectangle);
+            }
 
             int left;
             rectangle = ClientRectangle;
@@ -307,6 +310,8 @@ namespace Ixronex.Common
             _previousSelectedIndex = SelectedIndex;
 
             e.Graphics.DrawImage(bitmap, ClientRectangle.Left, ClientRectangle.Top);
+            graphics.Dispose();
+            bitmap.Dispose();
         }
 
         #region private methods

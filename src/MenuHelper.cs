@@ -8,8 +8,8 @@ namespace Ixronex.Common
         private MenuHelper() {}
 
         /// <summary>
-        /// The shortcut and index are set before the item is added, and the item is always added to
-        /// the parent.
+        /// The shortcut is set before the item is added, and the item is always added to the parent,
+        /// at the index.
         /// </summary>
         public static MenuItem CreateMenuItem(string name, Shortcut shortcut, int index, Menu parent, EventHandler handler)
         {
@@ -18,8 +18,7 @@ namespace Ixronex.Common
             menuItem = new MenuItem();
             menuItem.Text = name;
             menuItem.Shortcut = shortcut;
-            menuItem.Index = index;
-            parent.MenuItems.Add(menuItem);
+            parent.MenuItems.Add(index, menuItem);
 
             if (handler != null)
             {

@@ -59,7 +59,7 @@ namespace Ixronex.Common {
             this.SuspendLayout();
             // The value returned here is saved and handed back in EndHighlighting to restore the
             // previous setting.
-            oldEventMask = Interop.SendMessage(new HandleRef(this, Handle), 1073, IntPtr.Zero, IntPtr.Zero);
+            oldEventMask = Interop.SendMessage(new HandleRef(this, Handle), 1093 /* EM_SETEVENTMASK */, IntPtr.Zero, IntPtr.Zero);
             Interop.SendMessage(new HandleRef(this, Handle), 11 /* WM_SETREDRAW */, IntPtr.Zero, IntPtr.Zero);
         }
 
@@ -71,7 +71,7 @@ namespace Ixronex.Common {
             SetVScrollPosition(_vScrollPosition0);
             // The position goes in the high word, so position 10 gives 4 + 65536 * 10 = 655364.
             Interop.SendMessage(new HandleRef(this, Handle), 277 /* WM_VSCROLL */, new IntPtr(4L /* SB_THUMBPOSITION */ + 65536 * _vScrollPosition0), IntPtr.Zero);
-            Interop.SendMessage(new HandleRef(this, Handle), 1073, (IntPtr)0, oldEventMask);
+            Interop.SendMessage(new HandleRef(this, Handle), 1093 /* EM_SETEVENTMASK */, (IntPtr)0, oldEventMask);
             // Redrawing is re-enabled last and the control is then invalidated, so the whole batch
             // appears in one repaint.
             Interop.SendMessage(new HandleRef(this, Handle), 11 /* WM_SETREDRAW */, (IntPtr)1, (IntPtr)0);
@@ -156,7 +156,8 @@ namespace Ixronex.Common {
                 // Copies the leading whitespace of the line holding the character before the caret
                 // and inserts the line break followed by it at the caret. The key is then handled,
                 // since the box would otherwise add its own line break after the indent.
-                string line = Lines[GetLineFromCharIndex(SelectionStart - 1)];
+                // An empty box has no lines, and so no indent.
+                string line = Lines.Length == 0 ? "" : Lines[GetLineFromCharIndex(SelectionStart - 1)];
                 int i = 0;
                 for (; i < line.Length; i++) {
                     if (!Char.IsWhiteSpace(line[i])) {

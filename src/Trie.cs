@@ -401,11 +401,12 @@ namespace Ixronex.Common
         /// </param>
         private void RemoveItemInternal(string key, T item)
         {
-            // The lookup also decrements ItemCount along the path as it walks, so it must run
-            // exactly once per stored word.
-            Node<T> node = TryFindNodeForRemove(key, item);
-            if (node == null)
+            // The lookup for removal also decrements ItemCount along the path as it walks, so it
+            // runs exactly once per stored word, and only once the item is known to be stored there.
+            Node<T> node = TryFindNode(key);
+            if (node == null || !node.Values.Contains(item))
                 throw new ArgumentOutOfRangeException("item");
+            TryFindNodeForRemove(key, item);
 
             // Several items can share one word node. Only the item is removed while others remain,
             // and the node stays in place while it still has children.

@@ -447,6 +447,8 @@ namespace Ixronex.Common
             if (_itemCount <= RowCount)
             {
                 _scrollBar.Enabled = false;
+                // All matches fit, so the list starts at the first one again.
+                _scrollBar.Value = 0;
             }
             else
             {
@@ -599,7 +601,7 @@ namespace Ixronex.Common
                     // last page is full.
                     if (VisibleItemList.Count == RowCount)
                     {
-                        int swop = _scrollBar.Maximum - VisibleItemList.Count + 1;
+                        int swop = MaxScroll;
                         _scrollBar.Value = Math.Min(_scrollBar.Value + VisibleItemList.Count, swop);
                     }
                 }

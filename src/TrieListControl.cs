@@ -138,8 +138,8 @@ namespace Ixronex.Common
         /// </summary>
         public override void Refresh()
         {
-            // A hidden or disabled control skips the rebuild, so it can show stale items until it
-            // is refreshed again after becoming visible.
+            // A hidden or disabled control skips the rebuild; it is refreshed again on becoming
+            // visible or enabled.
             if (!Enabled || !Visible)
                 return;
 
@@ -158,6 +158,18 @@ namespace Ixronex.Common
 
             _listBox.Visible = true;
             base.Refresh();
+        }
+
+        protected override void OnVisibleChanged(EventArgs e)
+        {
+            base.OnVisibleChanged(e);
+            Refresh();
+        }
+
+        protected override void OnEnabledChanged(EventArgs e)
+        {
+            base.OnEnabledChanged(e);
+            Refresh();
         }
 
         #region Private Implementation

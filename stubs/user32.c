@@ -11,7 +11,7 @@
 
 #define WM_SETREDRAW 11
 #define WM_VSCROLL 277
-#define EM_SETEVENTMASK 1073
+#define EM_SETEVENTMASK 1093
 #define SB_VERT 1
 #define SB_THUMBPOSITION 4
 #define SIF_POS 4

@@ -97,7 +97,7 @@ public class HelpFormTests
 		using (HelpForm form = Ui.Editor())
 		{
 			ContentsTree tree = Ui.Tree(form);
-			Topic child = Ui.AddTopic(form, tree.Nodes[0], "Child", "");
+			Topic child = Ui.AddTopic(form, tree.Nodes[0], "Child", "kid");
 			Assert.Same(child, tree.RootTopic.ChildTopics.Single());
 			// The host opens no menu of its own on the right button, and so none over empty space.
 			Assert.Null(tree.ContextMenu);
@@ -105,17 +105,22 @@ public class HelpFormTests
 			Assert.Equal(Settings.Template, Ui.Source(form).Text);
 			Ui.ClickNode(tree, tree.Nodes[0].Nodes[0]);
 			Assert.Same(child, form.CurrentTopic);
-			Assert.Equal(Ui.Aml("Child", ""), Ui.Source(form).Text);
+			Assert.Equal(Ui.Aml("Child", "kid"), Ui.Source(form).Text);
 
-			string question = Ui.Answer(() => Ui.Click(tree, "Menu_RemoveTopic"), d => Ui.Press(d, "No"));
+			// Remove Topic takes the topic right-clicked, here not the selected one, out of the index too.
+			Ui.Click(form, "Menu_Mode_Refresh");
+			Trie<IndexEntry> index = Ui.Get<TrieControl<IndexEntry>>(form, "_indexTrie").Trie;
+			Assert.Equal(1, index.GetItemCount("kid"));
+			string question = Ui.Answer(() => Ui.ChooseFromMenu(tree, tree.Nodes[0].Nodes[0], 1), d => Ui.Press(d, "No"));
 			Assert.Equal("Are you sure you want to remove this topic?", question);
 			Assert.Single(tree.RootTopic.ChildTopics);
-			Ui.Answer(() => Ui.Click(tree, "Menu_RemoveTopic"), d => Ui.Press(d, "Yes"));
+			Ui.Answer(() => Ui.ChooseFromMenu(tree, tree.Nodes[0].Nodes[0], 1), d => Ui.Press(d, "Yes"));
 			Assert.Empty(tree.RootTopic.ChildTopics);
 			Assert.Empty(tree.Nodes[0].Nodes);
 			Assert.Same(tree.RootTopic, form.CurrentTopic);
+			Assert.Equal(0, index.GetItemCount("kid"));
 
-			Ui.Click(tree, "Menu_RemoveTopic");
+			Ui.ChooseFromMenu(tree, tree.Nodes[0], 1);
 			Assert.Single(tree.Nodes);
 		}
 	}
@@ -139,12 +144,13 @@ public class HelpFormTests
 
 			Assert.Equal("The root topic cannot be moved.", Ui.Answer(() => Drop(tree, root, nodeA), d => Ui.Press(d, "OK")));
 			Assert.Equal("Cannot move a topic under one of its descendants.", Ui.Answer(() => Drop(tree, nodeA, nodeB), d => Ui.Press(d, "OK")));
+			Drop(tree, "text from outside", nodeA);
 			Assert.Same(nodeA, root.Nodes[0]);
 			Assert.Equal(new[] { a }, tree.RootTopic.ChildTopics);
 		}
 	}
 
-	private static void Drop(ContentsTree tree, TreeNode dragged, TreeNode destination)
+	private static void Drop(ContentsTree tree, object dragged, TreeNode destination)
 	{
 		Point point = tree.PointToScreen(new Point(destination.Bounds.X + 2, destination.Bounds.Y + 2));
 		Ui.Call(tree, "OnDragDrop", new DragEventArgs(new DataObject(dragged), 0, point.X, point.Y, DragDropEffects.Move, DragDropEffects.Move));

@@ -109,6 +109,8 @@ public class PreviewTests
 
 			Ui.Click(form, "ToolBar_Back");
 			Assert.Same(root, form.CurrentTopic);
+			// Selecting the restored topic navigates to it, as a browser with an engine reports.
+			Navigate(form, "helper:New%20Topic");
 			Assert.True(!back.Enabled && next.Enabled);
 			Ui.Click(form, "ToolBar_Next");
 			Assert.Same(other, form.CurrentTopic);

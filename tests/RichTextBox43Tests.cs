@@ -78,6 +78,11 @@ public class RichTextBox43Tests : IDisposable
 		_box.AutoIndent = false;
 		Ui.Call(_box, "OnKeyPress", new KeyPressEventArgs('\r'));
 		Assert.Equal("a\n\t\tline\n\t\t", _box.Text);
+
+		_box.AutoIndent = true;
+		_box.Text = "";
+		Ui.Call(_box, "OnKeyPress", new KeyPressEventArgs('\r'));
+		Assert.Equal("\n", _box.Text);
 	}
 
 	[Fact]
@@ -105,11 +110,16 @@ public class RichTextBox43Tests : IDisposable
 		scroll.fMask = 4;
 		scroll.nPos = 7;
 		Interop.SetScrollInfo(_box.Handle, 1, ref scroll, true);
+		// The box's change events are masked off for the batch, then the mask is put back.
+		HandleRef handle = new HandleRef(_box, _box.Handle);
+		Interop.SendMessage(handle, 1093 /* EM_SETEVENTMASK */, IntPtr.Zero, (IntPtr)1);
 
 		_box.BeginHighlighting();
 		_box.HighlightRange(new TextRange(0, 3), new Font(_box.Font, FontStyle.Bold), Color.Blue, Color.Yellow);
 		_box.HighlightRange(new TextRange(8, 5), null, Color.Green, Color.White);
+		Assert.Equal(IntPtr.Zero, Interop.SendMessage(handle, 1093, IntPtr.Zero, IntPtr.Zero));
 		_box.EndHighlighting();
+		Assert.Equal((IntPtr)1, Interop.SendMessage(handle, 1093, IntPtr.Zero, (IntPtr)1));
 
 		Assert.Equal("(4, 3)", _box.Selection.ToString());
 		scroll.nPos = 0;

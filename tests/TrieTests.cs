@@ -32,6 +32,10 @@ public class TrieTests
 		Assert.Equal(new[] { "Arial Black" }, trie.GetItems("ar"));
 		Assert.Equal(3, trie.Count);
 		Assert.Throws<ArgumentOutOfRangeException>(() => trie.RemoveItem("Courier"));
+		// A name that is only a prefix of a stored word is not stored either, and counts stay.
+		Assert.Throws<ArgumentOutOfRangeException>(() => trie.RemoveItem("Aria"));
+		Assert.Equal(1, trie.GetItemCount("ar"));
+		Assert.Equal(3, trie.Count);
 		trie.Clear();
 		Assert.Equal(0, trie.Count);
 		Assert.Empty(trie.GetAllItems());
@@ -101,6 +105,22 @@ public class TrieTests
 			Ui.Call(control, "ListPanel_DoubleClick", null, EventArgs.Empty);
 			Assert.Equal(preselected, selected);
 
+			// Scrolled down, then made tall enough for every match: the list starts at the first.
+			ListPanel<string> panel = Ui.Get<ListPanel<string>>(control, "_listPanel");
+			control.Dock = DockStyle.None;
+			control.Height = 40 * rowHeight;
+			Assert.Equal("Item 00", panel.VisibleItemList[0]);
+			// As many matches as rows: Page Down stays on that one page.
+			control.Dock = DockStyle.Fill;
+			for (int i = 0; i < rows; i++)
+			{
+				trie.AddItem(string.Format("Zed {0:00}", i));
+			}
+			box.Text = "zed";
+			Ui.Call(control, "TextBox_KeyDown", box, new KeyEventArgs(Keys.PageDown));
+			Assert.Equal(rows, panel.VisibleItemList.Count);
+			Assert.Equal(rows - 1, control.SelectedIndex);
+
 			box.Text = "nothing";
 			selected = null;
 			Ui.Call(control, "TextBox_KeyPress", box, new KeyPressEventArgs('\r'));
@@ -116,17 +136,24 @@ public class TrieTests
 		{
 			TrieListControl<string> control = new ControlFactory(form).CreateTrieListControl<string>();
 			control.Dock = DockStyle.Fill;
-			form.Show();
 			foreach (string name in new[] { "Apple", "Apricot", "Banana" })
 			{
 				control.Trie.AddItem(name);
 			}
+			// Items added while the form was hidden, or while the control was disabled, show.
+			form.Show();
+			ListBox list = Ui.Get<ListBox>(control, "_listBox");
+			Assert.Equal(3, list.Items.Count);
+			control.Enabled = false;
+			control.Trie.AddItem("Cherry");
+			control.Enabled = true;
+			Assert.Equal(4, list.Items.Count);
 			object selected = null;
 			control.Select += (sender, e) => selected = e.Item;
 			TextBox box = Ui.Get<TextBox>(control, "_textBox");
 
 			box.Text = "ap";
-			Assert.Equal(new[] { "Apple", "Apricot" }, Ui.Get<ListBox>(control, "_listBox").Items.Cast<string>());
+			Assert.Equal(new[] { "Apple", "Apricot" }, list.Items.Cast<string>());
 			foreach (var step in new[] { Tuple.Create(Keys.Down, 1), Tuple.Create(Keys.Down, 1), Tuple.Create(Keys.Up, 0) })
 			{
 				Ui.Call(control, "TextBox_KeyDown", box, new KeyEventArgs(step.Item1));

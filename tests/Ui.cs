@@ -142,26 +142,33 @@ internal static class Ui
 	}
 
 	/// <summary>
-	/// Adds a child topic as the user does: a right click on parent opens the tree's menu, where
-	/// Add Topic is chosen; then types its source. Mono's menu runs a loop of its own, in which
-	/// only posted calls run, so the choice is posted from another thread.
+	/// Adds a child topic as the user does: Add Topic in the menu on parent; then types its source.
 	/// </summary>
 	public static Topic AddTopic(HelpForm form, TreeNode parent, string title, string keywords)
 	{
-		ContentsTree tree = Tree(form);
+		ChooseFromMenu(Tree(form), parent, 0);
+		Source(form).Text = Aml(title, keywords);
+		return Tree(form).SelectedTopic;
+	}
+
+	/// <summary>
+	/// A right click on node opens the tree's menu, where the item at index (0 Add Topic, 1 Remove
+	/// Topic) is chosen. Mono's menu runs a loop of its own, in which only posted calls run, so the
+	/// choice is posted from another thread.
+	/// </summary>
+	public static void ChooseFromMenu(ContentsTree tree, TreeNode node, int index)
+	{
 		ContextMenu menu = Get<ContextMenu>(tree, "_menu");
 		MethodInvoker choose = delegate
 		{
-			menu.MenuItems[0].PerformClick();
+			menu.MenuItems[index].PerformClick();
 			Call(menu, "Hide");
 		};
 		using (new System.Threading.Timer(delegate { tree.BeginInvoke(choose); }, null, 100, System.Threading.Timeout.Infinite))
 		{
-			Call(tree, "OnMouseDown", MouseAt(parent, MouseButtons.Right));
-			Call(tree, "OnMouseUp", MouseAt(parent, MouseButtons.Right));
+			Call(tree, "OnMouseDown", MouseAt(node, MouseButtons.Right));
+			Call(tree, "OnMouseUp", MouseAt(node, MouseButtons.Right));
 		}
-		Source(form).Text = Aml(title, keywords);
-		return tree.SelectedTopic;
 	}
 
 	/// <summary>A left click on the node: the button goes down and up inside its bounds.</summary>

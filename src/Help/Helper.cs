@@ -119,6 +119,7 @@ namespace Ixronex.Common.Help
 			_browser.Navigating += new WebBrowserNavigatingEventHandler(Browser_Navigating);
 			_sourceTextBox.TextChanged += new EventHandler(SourceTextBox_TextChanged);
 			_contentsTree.AfterSelect += new TreeViewEventHandler(ContentTree_AfterSelect);
+			_contentsTree.TopicRemoved += new EventHandler(ContentTree_TopicRemoved);
 			_indexTrie.Select += new SelectEventHandler(IndexTrie_Select);
 			
 			//
@@ -185,6 +186,7 @@ namespace Ixronex.Common.Help
 		protected override void OnLoad(EventArgs e)
 		{
 			LocalUserSettings.CurrentUser.ReadFormPlacement("HelpForm", this, 800, 600);
+			base.OnLoad(e);
 		}
 
 		protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
@@ -197,6 +199,8 @@ namespace Ixronex.Common.Help
 			{
 				File.Delete(Settings.TemporaryFileUrl);
 			}
+			
+			base.OnClosing(e);
 		}
 
 		protected override void Dispose(bool disposing)
@@ -225,8 +229,10 @@ namespace Ixronex.Common.Help
 			}
 			
 			// Only a page that actually resolved is pushed, so an unknown keyword leaves history
-			// unchanged.
-			if (SetPage(url))
+			// unchanged. A page restored by Back or Next, which navigates again on selecting its
+			// topic, is already the current one and is not pushed a second time.
+			if (SetPage(url) && System.Web.HttpUtility.UrlDecode(url) !=
+				System.Web.HttpUtility.UrlDecode(_historyStack.CurrentItem))
 			{
 				SetNextUrl(url);
 			}
@@ -433,6 +439,11 @@ namespace Ixronex.Common.Help
 			// Keywords list throws here.
 			string url = "helper:" + CurrentTopic.Keywords[0];
 			_browser.Navigate(url);
+		}
+
+		private void ContentTree_TopicRemoved(object sender, EventArgs e)
+		{
+			UpdateIndex();
 		}
 
 		private void IndexTrie_Select(object sender, SelectEventArgs e)
@@ -762,6 +773,11 @@ namespace Ixronex.Common.Help
 			get { return (Topic)(Nodes[0].Tag); }
 		}
 		
+		/// <summary>
+		/// Raised after Remove Topic has taken a topic out of the file and the tree.
+		/// </summary>
+		public event EventHandler TopicRemoved;
+		
 		//
 		// Overrides
 		//
@@ -809,7 +825,8 @@ namespace Ixronex.Common.Help
 			Point point = this.PointToClient(new Point(e.X, e.Y));
 			TreeNode destinationNode = GetNodeAt(point);
 			
-			if (destinationNode == null)
+			// Data dragged in from outside the tree holds no node.
+			if (destinationNode == null || draggedNode == null)
 			{
 				return;
 			}
@@ -877,13 +894,13 @@ namespace Ixronex.Common.Help
 		
 		private void Menu_RemoveTopic(object sender, EventArgs e)
 		{
-			if (SelectedNode == null)
+			if (_lastNodeClicked == null)
 			{
 				return;
 			}
 			
 			// The root topic has no parent to remove it from, so it is never removed.
-			if (SelectedNode.Parent == null)
+			if (_lastNodeClicked.Parent == null)
 			{
 				return;
 			}
@@ -897,11 +914,16 @@ namespace Ixronex.Common.Help
 				return;
 			}
 				
-			TreeNode parent = SelectedNode.Parent;
+			TreeNode parent = _lastNodeClicked.Parent;
 			Topic parentTopic = (Topic)(parent.Tag);
-			parentTopic.ChildTopics.Remove(SelectedTopic);
-			SelectedNode.Remove();
+			parentTopic.ChildTopics.Remove((Topic)(_lastNodeClicked.Tag));
+			_lastNodeClicked.Remove();
 			SelectedNode = parent;
+			
+			if (TopicRemoved != null)
+			{
+				TopicRemoved(this, EventArgs.Empty);
+			}
 		}
 		
 		//

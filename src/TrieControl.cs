@@ -447,8 +447,6 @@ namespace Ixronex.Common
             if (_itemCount <= RowCount)
             {
                 _scrollBar.Enabled = false;
-                // All matches fit, so the list starts at the first one again.
-                _scrollBar.Value = 0;
             }
             else
             {
@@ -457,10 +455,10 @@ namespace Ixronex.Common
                 _scrollBar.Maximum = _itemCount - 1;
                 _scrollBar.SmallChange = 1;
                 _scrollBar.LargeChange = RowCount;
-                // Changing limits while suppressed keeps a fetch from running before the caller's
-                // own refresh.
-                _scrollBar.Value = 0;
             }
+            // Changing limits while suppressed keeps a fetch from running before the caller's own
+            // refresh. Either way the list starts at the first match again.
+            _scrollBar.Value = 0;
             
             _suppressScrollEvents = false;
         }

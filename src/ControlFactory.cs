@@ -225,16 +225,16 @@ namespace Ixronex.Common {
             // throws on the cast.
             for (int i = 0; i < nameControlPairs.Length; i += 2) {
                 string name = (string)nameControlPairs[i];
-                Control r3control = (Control)nameControlPairs[i + 1];
+                Control pageControl = (Control)nameControlPairs[i + 1];
 
                 TabPage page = new TabPage();
                 page.Text = name;
                 // Adding the control to the page removes it from any earlier parent, so a control
                 // already placed in a container moves into this tab.
-                page.Controls.Add(r3control);
+                page.Controls.Add(pageControl);
                 // Fill docking makes the page contents follow the tab page size without needing a
                 // layout layer.
-                r3control.Dock = DockStyle.Fill;
+                pageControl.Dock = DockStyle.Fill;
                 control.TabPages.Add(page);
             }
             _container.Controls.Add(control);

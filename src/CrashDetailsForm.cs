@@ -30,16 +30,16 @@ namespace Ixronex.Common
 			_contentTextBox.Text = sb.ToString();
 			_contentTextBox.ReadOnly = true;
 			Panel buttonPanel = factory.CreatePanel();
-			ControlFactory factory2 = new ControlFactory(buttonPanel);
+			ControlFactory buttonFactory = new ControlFactory(buttonPanel);
 			// Two spacers on each side put OK in the middle column of five.
-			factory2.CreateLabel(""); // spacer
-			factory2.CreateLabel(""); // spacer
-			Button button = factory2.CreateButton("&OK", new EventHandler(OkButton_Click));
+			buttonFactory.CreateLabel(""); // spacer
+			buttonFactory.CreateLabel(""); // spacer
+			Button button = buttonFactory.CreateButton("&OK", new EventHandler(OkButton_Click));
 			// Enter activates OK.
 			this.AcceptButton = button;
 			button.Focus();
-			factory2.CreateLabel(""); // spacer
-			factory2.CreateLabel(""); // spacer
+			buttonFactory.CreateLabel(""); // spacer
+			buttonFactory.CreateLabel(""); // spacer
 			new GridControlLayerOuter(buttonPanel, 1, 5);
 			// Two rows sharing 0.875 and 0.125 of the space: the text box above the button row, in
 			// one full-width column.

@@ -33,12 +33,12 @@ namespace Ixronex.Common
 				BaseDialogForm.ApplicationName);
 			factory.CreateLabel(labelText);
 			Panel linkPanel = factory.CreatePanel();
-			ControlFactory factory2 = new ControlFactory(linkPanel);
-			factory2.CreateLinkLabel("Show me the crash report", new EventHandler(CrashReportLink_Click));
-			Panel buttonPanel = factory2.CreatePanel();
-			ControlFactory factory3 = new ControlFactory(buttonPanel);
-			_sendButton = factory3.CreateButton("&Send Report", new EventHandler(SendButton_Click));
-			_dontSendButton = factory3.CreateButton("&Don't Send", new EventHandler(DontSendButton_Click));
+			ControlFactory linkFactory = new ControlFactory(linkPanel);
+			linkFactory.CreateLinkLabel("Show me the crash report", new EventHandler(CrashReportLink_Click));
+			Panel buttonPanel = linkFactory.CreatePanel();
+			ControlFactory buttonFactory = new ControlFactory(buttonPanel);
+			_sendButton = buttonFactory.CreateButton("&Send Report", new EventHandler(SendButton_Click));
+			_dontSendButton = buttonFactory.CreateButton("&Don't Send", new EventHandler(DontSendButton_Click));
 			// Layouts run after all controls of each panel exist: the two buttons side by side,
 			// then label and panel rows.
 			new GridControlLayerOuter(buttonPanel, 1, 2);

@@ -70,10 +70,10 @@ namespace Ixronex.Common
 
             System.Collections.ArrayList linesAreaList = new System.Collections.ArrayList();
 
-            float aVDisp = 0;
+            float verticalOffset = 0;
             // Every line uses the height of a single space. Text taller than the area gives a
             // negative offset and draws above the area.
-            aVDisp = (area.Height - linesList.Count * areaLineHeight) / 2;
+            verticalOffset = (area.Height - linesList.Count * areaLineHeight) / 2;
             
             foreach (string lineValue in linesList)
             {
@@ -82,8 +82,8 @@ namespace Ixronex.Common
                 
                 // Each line is centred within the area, offset by its position.
                 lineArea.X = area.X + (area.Width - lineSize.Width) / 2;
-                lineArea.Y = area.Y + aVDisp;
-                aVDisp += areaLineHeight;
+                lineArea.Y = area.Y + verticalOffset;
+                verticalOffset += areaLineHeight;
                 lineArea.Width = lineSize.Width;
                 lineArea.Height = areaLineHeight;
                 linesAreaList.Add(lineArea);

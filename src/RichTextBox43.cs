@@ -10,10 +10,10 @@ namespace Ixronex.Common {
     /// between BeginHighlighting and EndHighlighting.
     /// </summary>
     public class RichTextBox43 : RichTextBox {
-        private IntPtr oldEventMask;
+        private IntPtr _savedEventMask;
 
-        private TextRange _selection0;
-        private int       _vScrollPosition0;
+        private TextRange _savedSelection;
+        private int       _savedVScrollPosition;
         private bool      _autoIndent;
 
         System.Windows.Forms.ToolStripButton _undoButton;
@@ -54,12 +54,12 @@ namespace Ixronex.Common {
         /// it stops redrawing.
         /// </summary>
         public void BeginHighlighting() {
-            _vScrollPosition0 = GetVScrollPosition();
-            _selection0 = Selection;
+            _savedVScrollPosition = GetVScrollPosition();
+            _savedSelection = Selection;
             this.SuspendLayout();
             // The value returned here is saved and handed back in EndHighlighting to restore the
             // previous setting.
-            oldEventMask = Interop.SendMessage(new HandleRef(this, Handle), 1093 /* EM_SETEVENTMASK */, IntPtr.Zero, IntPtr.Zero);
+            _savedEventMask = Interop.SendMessage(new HandleRef(this, Handle), 1093 /* EM_SETEVENTMASK */, IntPtr.Zero, IntPtr.Zero);
             Interop.SendMessage(new HandleRef(this, Handle), 11 /* WM_SETREDRAW */, IntPtr.Zero, IntPtr.Zero);
         }
 
@@ -67,11 +67,11 @@ namespace Ixronex.Common {
             this.ResumeLayout();
             // The caller's selection and scroll position are restored before redrawing is switched
             // back on.
-            Selection = _selection0;
-            SetVScrollPosition(_vScrollPosition0);
+            Selection = _savedSelection;
+            SetVScrollPosition(_savedVScrollPosition);
             // The position goes in the high word, so position 10 gives 4 + 65536 * 10 = 655364.
-            Interop.SendMessage(new HandleRef(this, Handle), 277 /* WM_VSCROLL */, new IntPtr(4L /* SB_THUMBPOSITION */ + 65536 * _vScrollPosition0), IntPtr.Zero);
-            Interop.SendMessage(new HandleRef(this, Handle), 1093 /* EM_SETEVENTMASK */, (IntPtr)0, oldEventMask);
+            Interop.SendMessage(new HandleRef(this, Handle), 277 /* WM_VSCROLL */, new IntPtr(4L /* SB_THUMBPOSITION */ + 65536 * _savedVScrollPosition), IntPtr.Zero);
+            Interop.SendMessage(new HandleRef(this, Handle), 1093 /* EM_SETEVENTMASK */, (IntPtr)0, _savedEventMask);
             // Redrawing is re-enabled last and the control is then invalidated, so the whole batch
             // appears in one repaint.
             Interop.SendMessage(new HandleRef(this, Handle), 11 /* WM_SETREDRAW */, (IntPtr)1, (IntPtr)0);

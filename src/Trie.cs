@@ -30,7 +30,7 @@ namespace Ixronex.Common
     internal class Trie<T>
     {
         private Node<T> _root;
-        private int _totalWordCount;
+        private int _totalItemCount;
         private bool _isCaseSensitive;
         private bool _splitAtWhitespace;
         private bool _splitAtCaps;
@@ -53,7 +53,7 @@ namespace Ixronex.Common
         public Trie(bool isCaseSensitive, bool splitAtWhitespace, bool splitAtCaps)
         {
             _root = null;
-            _totalWordCount = 0;
+            _totalItemCount = 0;
             _isCaseSensitive = isCaseSensitive;
             _splitAtWhitespace = splitAtWhitespace;
             _splitAtCaps = splitAtCaps;
@@ -114,7 +114,7 @@ namespace Ixronex.Common
         public void Clear()
         {
             _root = null;
-            _totalWordCount = 0;
+            _totalItemCount = 0;
 
             if (Changed != null)
                 Changed(this, EventArgs.Empty);
@@ -167,7 +167,7 @@ namespace Ixronex.Common
 
             // The total goes up once per item, not once per word, so Count and the empty-prefix
             // query treat a split name as a single item.
-            _totalWordCount++;
+            _totalItemCount++;
 
             // Raised after every word is stored, so handlers that rebuild a view see the finished
             // item.
@@ -204,7 +204,7 @@ namespace Ixronex.Common
 
             // Paired with the increment in AddItem; removing an item that was never added throws
             // from RemoveItemInternal before this line is reached.
-            _totalWordCount--;
+            _totalItemCount--;
 
             if (Changed != null)
                 Changed(this, EventArgs.Empty);
@@ -573,7 +573,7 @@ namespace Ixronex.Common
             {
                 // An empty prefix uses the item total, because no single node's counts cover the
                 // whole top-level list.
-                return _totalWordCount;
+                return _totalItemCount;
             }
 
             Node<T> node = _root;

@@ -48,19 +48,19 @@ namespace Ixronex.Common
             ControlFactory controlFactory = new ControlFactory(this);
             _textBox = controlFactory.CreateTextBox43(false);
             
-            Panel swop = controlFactory.CreatePanel();
-            ControlFactory swopFactory = new ControlFactory(swop);
+            Panel listContainer = controlFactory.CreatePanel();
+            ControlFactory listContainerFactory = new ControlFactory(listContainer);
 
             _listPanel = new ListPanel<T>();
             _listPanel.TabStop = false;
-            swop.Controls.Add(_listPanel);
-            _scrollBar = swopFactory.CreateVScrollBar();
+            listContainer.Controls.Add(_listPanel);
+            _scrollBar = listContainerFactory.CreateVScrollBar();
                         
             // Layout
             ControlLayerOuter controlLayerOuter;
 
             ControlLayerOuter swopLayerOuter;
-            swopLayerOuter = new ScrollBarControlLayerOuter(swop, Orientation.Vertical);
+            swopLayerOuter = new ScrollBarControlLayerOuter(listContainer, Orientation.Vertical);
 
             // The single row height is derived from the text box font, e.g. a 9pt font gives a 13
             // pixel row.

@@ -32,9 +32,9 @@ namespace Ixronex.Common.Help
 			//
 			// Create Controls
 			//
-			ControlFactory _this = new ControlFactory(this);
-			Panel panelLeft = _this.CreatePanel();
-			Panel panelRight = _this.CreatePanel();
+			ControlFactory factory = new ControlFactory(this);
+			Panel panelLeft = factory.CreatePanel();
+			Panel panelRight = factory.CreatePanel();
 
 			VerticalSplitterControlLayerOuter parent = new VerticalSplitterControlLayerOuter(this, 0.35, 0.1, 0.5);
 			parent.BorderSize = 0;
@@ -70,48 +70,48 @@ namespace Ixronex.Common.Help
 			MainMenu mainMenu = null;
 			if (enableEdittingFunctionality)
 			{
-				mainMenu = _this.CreateMainMenu();
+				mainMenu = factory.CreateMainMenu();
 			}
 			else
 			{
 				mainMenu = new MainMenu();
 			}
 			
-			MenuItem fileMenu = _this.CreateSubMenu("&File", mainMenu);
-			_this.CreateMenuItem("&New", Shortcut.CtrlN, fileMenu, new EventHandler(Menu_File_New));
-			_this.CreateMenuItem("&Open", Shortcut.CtrlO, fileMenu, new EventHandler(Menu_File_Open));
-			_this.CreateMenuSeperator(fileMenu);
-			_this.CreateMenuItem("&Save", Shortcut.CtrlS, fileMenu, new EventHandler(Menu_File_Save));
-			_this.CreateMenuItem("&SaveAs", fileMenu, new EventHandler(Menu_File_SaveAs));
-			_this.CreateMenuSeperator(fileMenu);
-			_this.CreateMenuItem("&Close", fileMenu, new EventHandler(Menu_File_Close));
-			_this.CreateMenuSeperator(fileMenu);
-			_this.CreateMenuItem("&Exit", fileMenu, new EventHandler(Menu_File_Exit));
+			MenuItem fileMenu = factory.CreateSubMenu("&File", mainMenu);
+			factory.CreateMenuItem("&New", Shortcut.CtrlN, fileMenu, new EventHandler(Menu_File_New));
+			factory.CreateMenuItem("&Open", Shortcut.CtrlO, fileMenu, new EventHandler(Menu_File_Open));
+			factory.CreateMenuSeperator(fileMenu);
+			factory.CreateMenuItem("&Save", Shortcut.CtrlS, fileMenu, new EventHandler(Menu_File_Save));
+			factory.CreateMenuItem("&SaveAs", fileMenu, new EventHandler(Menu_File_SaveAs));
+			factory.CreateMenuSeperator(fileMenu);
+			factory.CreateMenuItem("&Close", fileMenu, new EventHandler(Menu_File_Close));
+			factory.CreateMenuSeperator(fileMenu);
+			factory.CreateMenuItem("&Exit", fileMenu, new EventHandler(Menu_File_Exit));
 			
-			MenuItem editMenu = _this.CreateSubMenu("&Edit", mainMenu);
+			MenuItem editMenu = factory.CreateSubMenu("&Edit", mainMenu);
 			
-			MenuItem insertMenu = _this.CreateSubMenu("&Insert", mainMenu);
-			_this.CreateMenuItem("&Section", insertMenu, new EventHandler(Menu_Insert_Section));
-			_this.CreateMenuItem("&Paragraph", insertMenu, new EventHandler(Menu_Insert_Paragraph));
-			_this.CreateMenuItem("&Link", insertMenu, new EventHandler(Menu_Insert_Link));
-			_this.CreateMenuSeperator(insertMenu);
-			_this.CreateMenuItem("&Bulleted List", insertMenu, new EventHandler(Menu_Insert_BulletedList));
-			_this.CreateMenuItem("N&umbered List", insertMenu, new EventHandler(Menu_Insert_NumberedList));
-			_this.CreateMenuItem("List &Item", insertMenu, new EventHandler(Menu_Insert_ListItem));
-			_this.CreateMenuSeperator(insertMenu);
-			_this.CreateMenuItem("Code &Inline", insertMenu, new EventHandler(Menu_Insert_CodeInline));
-			_this.CreateMenuItem("&Code Block", insertMenu, new EventHandler(Menu_Insert_CodeBlock));
-			_this.CreateMenuItem("&Note", insertMenu, new EventHandler(Menu_Insert_Note));
-			_this.CreateMenuItem("Ci&te", insertMenu, new EventHandler(Menu_Insert_Cite));
-			_this.CreateMenuItem("&Emphasize", insertMenu, new EventHandler(Menu_Insert_Emphasize));
+			MenuItem insertMenu = factory.CreateSubMenu("&Insert", mainMenu);
+			factory.CreateMenuItem("&Section", insertMenu, new EventHandler(Menu_Insert_Section));
+			factory.CreateMenuItem("&Paragraph", insertMenu, new EventHandler(Menu_Insert_Paragraph));
+			factory.CreateMenuItem("&Link", insertMenu, new EventHandler(Menu_Insert_Link));
+			factory.CreateMenuSeperator(insertMenu);
+			factory.CreateMenuItem("&Bulleted List", insertMenu, new EventHandler(Menu_Insert_BulletedList));
+			factory.CreateMenuItem("N&umbered List", insertMenu, new EventHandler(Menu_Insert_NumberedList));
+			factory.CreateMenuItem("List &Item", insertMenu, new EventHandler(Menu_Insert_ListItem));
+			factory.CreateMenuSeperator(insertMenu);
+			factory.CreateMenuItem("Code &Inline", insertMenu, new EventHandler(Menu_Insert_CodeInline));
+			factory.CreateMenuItem("&Code Block", insertMenu, new EventHandler(Menu_Insert_CodeBlock));
+			factory.CreateMenuItem("&Note", insertMenu, new EventHandler(Menu_Insert_Note));
+			factory.CreateMenuItem("Ci&te", insertMenu, new EventHandler(Menu_Insert_Cite));
+			factory.CreateMenuItem("&Emphasize", insertMenu, new EventHandler(Menu_Insert_Emphasize));
 			
-			MenuItem modeMenu = _this.CreateSubMenu("&Mode", mainMenu);
-			_viewMode = _this.CreateMenuItem("&View Mode", modeMenu, new EventHandler(Menu_Mode_ViewMode));
-			_editMode = _this.CreateMenuItem("&Edit Mode", modeMenu, new EventHandler(Menu_Mode_EditMode));
-			_this.CreateMenuSeperator(modeMenu);
-			_this.CreateMenuItem("&Refresh", Shortcut.F5, modeMenu, new EventHandler(Menu_Mode_Refresh));
+			MenuItem modeMenu = factory.CreateSubMenu("&Mode", mainMenu);
+			_viewMode = factory.CreateMenuItem("&View Mode", modeMenu, new EventHandler(Menu_Mode_ViewMode));
+			_editMode = factory.CreateMenuItem("&Edit Mode", modeMenu, new EventHandler(Menu_Mode_EditMode));
+			factory.CreateMenuSeperator(modeMenu);
+			factory.CreateMenuItem("&Refresh", Shortcut.F5, modeMenu, new EventHandler(Menu_Mode_Refresh));
 			
-			_this.CreateSubMenu("&Help", mainMenu);
+			factory.CreateSubMenu("&Help", mainMenu);
 
 			//
 			// Create Event Handlers
@@ -723,13 +723,13 @@ namespace Ixronex.Common.Help
 		{
 			AllowDrop = true;
 			
-			ControlFactory _this = new ControlFactory(this);
+			ControlFactory factory = new ControlFactory(this);
 			
 			// OnMouseUp opens the menu over a node only; as the tree's ContextMenu the host would
 			// open it too, a second time and over empty space.
 			_menu = new ContextMenu();
-			_this.CreateMenuItem("&Add Topic", _menu, new EventHandler(Menu_AddTopic));
-			_this.CreateMenuItem("&Remove Topic", _menu, new EventHandler(Menu_RemoveTopic));
+			factory.CreateMenuItem("&Add Topic", _menu, new EventHandler(Menu_AddTopic));
+			factory.CreateMenuItem("&Remove Topic", _menu, new EventHandler(Menu_RemoveTopic));
 		}
 		
 		//

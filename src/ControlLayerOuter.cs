@@ -184,7 +184,7 @@ namespace Ixronex.Common {
                 // fractions summing above 1 push cells past the container.
                 int controlHeight = (int)(_rowSizes[row] * totalHeight);
                 for (int col = 0; col < _columnSizes.Length; col++) {
-                    int controlWidth = (int) ((double)_columnSizes[col] * (double)totalWidth);
+                    int controlWidth = (int)(_columnSizes[col] * totalWidth);
                     if (index < Container.Controls.Count) {
                         Control control = Container.Controls[index];
                         control.Left = left;

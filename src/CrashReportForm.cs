@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Windows.Forms;
 using System.Drawing;
-using Encoding = System.Text.Encoding;
 
 namespace Ixronex.Common
 {

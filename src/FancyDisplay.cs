@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using TimeSpan = System.TimeSpan;
 using Timer = System.Windows.Forms.Timer;
 
 namespace Ixronex.Common
@@ -75,11 +74,9 @@ namespace Ixronex.Common
 			if (this.CurrentAction == null)
 				return;
 
-			Rectangle R = this.ClientRectangle;
-
 			// The frame is drawn to an off-screen bitmap and copied to the control in one
 			// DrawImage call.
-			Image image = new Bitmap(R.Width, this.ClientRectangle.Height);
+			Image image = new Bitmap(this.ClientRectangle.Width, this.ClientRectangle.Height);
 			Graphics graphics = Graphics.FromImage(image);
 			Rectangle actionRect = new Rectangle(0, 0, this.ClientRectangle.Width, this.ClientRectangle.Height);
 			using (Brush backBrush = new SolidBrush(this.BackColor))
@@ -107,7 +104,7 @@ namespace Ixronex.Common
 			// With no actions the index stays -1, so nothing is drawn.
 			if (_actionList.Count == 0)
 				return;
-			_timeRemaining = _timeRemaining -= new TimeSpan(TimeSpan.TicksPerSecond / FramesPerSecond);
+			_timeRemaining -= new TimeSpan(TimeSpan.TicksPerSecond / FramesPerSecond);
 			if (_timeRemaining.Ticks <= 0)
 			{
 				_currentIndex++;

@@ -1,5 +1,4 @@
 using System.Drawing;
-using Pen = System.Drawing.Pen;
 
 namespace Ixronex.Common
 {
@@ -43,7 +42,7 @@ namespace Ixronex.Common
 			sf.LineAlignment = StringAlignment.Center;
 			double delta = (_endOpacity - _startOpacity) * percent;
 			// Linear fade: start 0.2, end 1.0 and percent 0.5 give (0.4 + 0.2) * 255 = 153.
-			double opacity = (delta * (double)255) + (_startOpacity * (double)255);
+			double opacity = (delta * 255) + (_startOpacity * 255);
 			// The cast truncates; only the alpha changes and the RGB stays that of ForeColor.
 			Color c = Color.FromArgb((int)opacity, this.ForeColor.R, this.ForeColor.G, this.ForeColor.B);
 			Brush textBrush = new SolidBrush(c);

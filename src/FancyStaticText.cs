@@ -1,5 +1,4 @@
 using System.Drawing;
-using Pen = System.Drawing.Pen;
 
 namespace Ixronex.Common
 {

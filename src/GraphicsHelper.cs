@@ -38,10 +38,8 @@ namespace Ixronex.Common
 
             SizeF spaceSize = graphics.MeasureString(" ", font);
             float spaceWidth = spaceSize.Width;
-            float spaceHeight = spaceSize.Height;
-            float areaWidth = area.Width - 0f;
-            float areaLineWidth = areaWidth - 0f;
-            float areaLineHeight = spaceHeight + 0f;
+            float areaLineWidth = area.Width;
+            float areaLineHeight = spaceSize.Height;
 
             // Divide string into substring for new lines
             System.Collections.ArrayList linesList = new System.Collections.ArrayList();
@@ -70,10 +68,9 @@ namespace Ixronex.Common
 
             System.Collections.ArrayList linesAreaList = new System.Collections.ArrayList();
 
-            float verticalOffset = 0;
             // Every line uses the height of a single space. Text taller than the area gives a
             // negative offset and draws above the area.
-            verticalOffset = (area.Height - linesList.Count * areaLineHeight) / 2;
+            float verticalOffset = (area.Height - linesList.Count * areaLineHeight) / 2;
             
             foreach (string lineValue in linesList)
             {

@@ -107,7 +107,7 @@ namespace Ixronex.Common
                 }
 
                 // With a header, one row less is available. A panel shorter than a row gives 0.
-                return Math.Max(0, (int)(total / RowHeight));
+                return Math.Max(0, total / RowHeight);
             }
         }
 
@@ -263,10 +263,7 @@ namespace Ixronex.Common
         protected override void OnPaint(PaintEventArgs e)
         {
             // Create one off bitmap to eliminate flicker
-            Rectangle rectangle;
-            rectangle = ClientRectangle;
-            
-            Image bitmap = new Bitmap(rectangle.Width, ClientRectangle.Height);
+            Image bitmap = new Bitmap(ClientRectangle.Width, ClientRectangle.Height);
             Graphics graphics = Graphics.FromImage(bitmap);
             
             Rectangle backRectangle = new Rectangle(0, 0, ClientRectangle.Width, ClientRectangle.Height);
@@ -276,25 +273,11 @@ namespace Ixronex.Common
                 graphics.FillRectangle(backBrush, backRectangle);
             }
 
-            int left;
-            rectangle = ClientRectangle;
-            left = rectangle.X;
-            int top;
-            rectangle = ClientRectangle;
-            top = rectangle.Y;
+            int width = ClientRectangle.Width;
+            int height = RowHeight;
 
-            int width;
-            rectangle = ClientRectangle;
-            width = rectangle.Width;
-
-            int height;
-            height = RowHeight;
-
-            int x;
-            int y;
-
-            x = left;
-            y = top;
+            int x = ClientRectangle.X;
+            int y = ClientRectangle.Y;
 
             // Draws one row per absolute index, so HighVisibleIndex minus LowVisibleIndex must
             // stay below the visible list's count.

@@ -13,9 +13,7 @@ namespace Ixronex.Common
         /// </summary>
         public static MenuItem CreateMenuItem(string name, Shortcut shortcut, int index, Menu parent, EventHandler handler)
         {
-            MenuItem menuItem;
-
-            menuItem = new MenuItem();
+            MenuItem menuItem = new MenuItem();
             menuItem.Text = name;
             menuItem.Shortcut = shortcut;
             parent.MenuItems.Add(index, menuItem);
@@ -30,9 +28,7 @@ namespace Ixronex.Common
 
         public static MenuItem CreateMenuItem(string name, Menu parent, EventHandler handler)
         {
-            MenuItem menuItem;
-
-            menuItem = new MenuItem();
+            MenuItem menuItem = new MenuItem();
             menuItem.Text = name;
             parent.MenuItems.Add(menuItem);
 
@@ -46,9 +42,7 @@ namespace Ixronex.Common
 
         public static Menu CreateMainMenu(Form form)
         {
-            MainMenu menu;
-
-            menu = new MainMenu();
+            MainMenu menu = new MainMenu();
             form.Menu = menu;
 
             return menu;

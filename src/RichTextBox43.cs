@@ -195,8 +195,7 @@ namespace Ixronex.Common {
                                           
             // Only nPos is requested, as fMask is SIF_POS.
             Interop.GetScrollInfo(this.Handle, 1, ref si);
-            int i = si.nPos;
-            return i;                
+            return si.nPos;
         }
 
         private void SetVScrollPosition(int position) {

@@ -28,7 +28,6 @@ namespace Ixronex.Common {
 			_label.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
 			_label.Name = "_label";
 			_label.TabIndex = 0;
-			_label.Text = labelName + ":";
 			
 			_textBox = new System.Windows.Forms.TextBox();
 			_textBox.Text = text;

@@ -950,9 +950,7 @@ namespace Ixronex.Common
         /// </summary>
         private string GetKey(object item)
         {
-            string key = item.ToString();
-
-            return key;
+            return item.ToString();
         }
 
         /// <summary>

@@ -57,14 +57,11 @@ namespace Ixronex.Common
             _scrollBar = listContainerFactory.CreateVScrollBar();
                         
             // Layout
-            ControlLayerOuter controlLayerOuter;
-
-            ControlLayerOuter swopLayerOuter;
-            swopLayerOuter = new ScrollBarControlLayerOuter(listContainer, Orientation.Vertical);
+            new ScrollBarControlLayerOuter(listContainer, Orientation.Vertical);
 
             // The single row height is derived from the text box font, e.g. a 9pt font gives a 13
             // pixel row.
-            controlLayerOuter = new NaturalControlLayerOuter(this, true, new int[] { (int)_textBox.Font.Size + 4 });
+            ControlLayerOuter controlLayerOuter = new NaturalControlLayerOuter(this, true, new int[] { (int)_textBox.Font.Size + 4 });
             controlLayerOuter.BorderSize = 0;
 
             // Set initial values            
@@ -582,7 +579,7 @@ namespace Ixronex.Common
 
                 if (e.KeyCode == Keys.PageUp)
                 {
-                    currentIndex -= RowCount; ;
+                    currentIndex -= RowCount;
                     currentIndex = Math.Max(currentIndex, 0);
 
                     SelectedIndex = currentIndex;
@@ -599,8 +596,7 @@ namespace Ixronex.Common
                     // last page is full.
                     if (VisibleItemList.Count == RowCount)
                     {
-                        int swop = MaxScroll;
-                        _scrollBar.Value = Math.Min(_scrollBar.Value + VisibleItemList.Count, swop);
+                        _scrollBar.Value = Math.Min(_scrollBar.Value + VisibleItemList.Count, MaxScroll);
                     }
                 }
             }
@@ -686,9 +682,7 @@ namespace Ixronex.Common
             }
             else
             {
-                int difference = index - LowVisibleIndex;
-                T item = VisibleItemList[difference];
-                return item;
+                return VisibleItemList[index - LowVisibleIndex];
             }
         }
 

@@ -75,8 +75,7 @@ namespace Ixronex.Common
 			}
 			// Items after the cursor are kept, so Redo can return to them.
 			--_current;
-			T item = _list[_current];
-			return item;
+			return _list[_current];
 		}
 
 		/// <summary>
@@ -89,8 +88,7 @@ namespace Ixronex.Common
 				throw new InvalidOperationException("No redo items are available.");
 			}
 			++_current;
-			T item = _list[_current];
-			return item;
+			return _list[_current];
 		}
 
 		/// <summary>

@@ -45,7 +45,7 @@ namespace Ixronex.Common.Help
 			left.CreateTabControl(
 				"Contents", _contentsTree,
 				"Index", _indexTrie);
-			GridControlLayerOuter parentLeft = new GridControlLayerOuter(panelLeft, 1, 1);
+			new GridControlLayerOuter(panelLeft, 1, 1);
 			
 			ControlFactory right = new ControlFactory(panelRight);
 			ToolStripContainer toolStripContainer = right.CreateToolStripContainer();
@@ -62,7 +62,7 @@ namespace Ixronex.Common.Help
 			_browser = new WebBrowser();
 			right.CreateSharePanel(_sourceTextBox, _browser);
 			
-			NaturalControlLayerOuter parentRight = new NaturalControlLayerOuter(panelRight, true, toolStrip.Height);
+			new NaturalControlLayerOuter(panelRight, true, toolStrip.Height);
 			
 			//
 			// Create Menus
@@ -609,11 +609,9 @@ namespace Ixronex.Common.Help
 		/// </summary>
 		private void IndexRecursively(Topic topic)
 		{
-			IndexEntry entry;
-			
 			foreach (string keyword in topic.Keywords)
 			{
-				entry = new IndexEntry();
+				IndexEntry entry = new IndexEntry();
 				entry.Keyword = keyword;
 				entry.Topic = topic;
 				
